@@ -105,5 +105,13 @@ namespace ProgResLib
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(93)]
         public virtual extern void SetImageWhiteBalance([In] uint x, [In] uint y, uint size);
+        [method: MethodImpl(MethodImplOptions.InternalCall)]
+        public virtual extern event _IProgResCtrlEvents_AcquireFinishedEventHandler AcquireFinished;
+        [method: MethodImpl(MethodImplOptions.InternalCall)]
+        public virtual extern event _IProgResCtrlEvents_CameraConnectedEventHandler CameraConnected;
+        [method: MethodImpl(MethodImplOptions.InternalCall)]
+        public virtual extern event _IProgResCtrlEvents_CameraRemovedEventHandler CameraRemoved;
+        [method: MethodImpl(MethodImplOptions.InternalCall)]
+        public virtual extern event _IProgResCtrlEvents_LiveImageReceivedEventHandler LiveImageReceived;
     }
 }
