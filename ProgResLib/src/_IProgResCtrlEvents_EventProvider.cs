@@ -241,12 +241,10 @@ namespace ProgResLib
         /// </summary>
         private void Init()
         {
-            IConnectionPoint tmpConnectionPoint = null;
             // Interface ID of the connection point to look up. A failure in FindConnectionPoint
             // propagates out of the add call before any sink is advised.
-            Guid tmpIID = new Guid(0x7f89d47d, 0xdf68, 0x47c2, 0xb7, 0x46, 0x8e, 0x1b, 0x23, 0x90, 0x6f, 0x0b);
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            m_ConnectionPoint = (IConnectionPoint)tmpConnectionPoint;
+            Guid tmpIID = typeof(_IProgResCtrlEvents).GUID;
+            m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out m_ConnectionPoint);
             // One list per connection point, holding every helper whatever event it serves.
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
