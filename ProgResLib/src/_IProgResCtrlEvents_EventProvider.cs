@@ -30,14 +30,11 @@ namespace ProgResLib
                 _IProgResCtrlEvents_SinkHelper SinkHelper = new _IProgResCtrlEvents_SinkHelper();
                 // The cookie returned by Advise is the only handle Unadvise accepts, so it is kept
                 // on the helper.
-                int Cookie = 0;
                 // Advise runs before the helper is added to the list, so if it throws, the list
                 // never holds a helper without a valid cookie.
-                m_ConnectionPoint.Advise(SinkHelper, out Cookie);
+                m_ConnectionPoint.Advise(SinkHelper, out SinkHelper.m_dwCookie);
                 // Before adding the sink to the collection of sinks, 
-                // initialize it by setting its cookie and saving the
-                // event delegate.
-                SinkHelper.m_dwCookie = Cookie;
+                // initialize it by saving the event delegate.
                 // Only this event's delegate is set on the helper, and the matching remove method
                 // finds helpers by this one field.
                 SinkHelper.m_AcquireFinishedDelegate = EventSink;
@@ -96,12 +93,9 @@ namespace ProgResLib
                     Init();
                 // Create a new sink
                 _IProgResCtrlEvents_SinkHelper SinkHelper = new _IProgResCtrlEvents_SinkHelper();
-                int Cookie = 0;
-                m_ConnectionPoint.Advise(SinkHelper, out Cookie);
+                m_ConnectionPoint.Advise(SinkHelper, out SinkHelper.m_dwCookie);
                 // Before adding the sink to the collection of sinks, 
-                // initialize it by setting its cookie and saving the
-                // event delegate.
-                SinkHelper.m_dwCookie = Cookie;
+                // initialize it by saving the event delegate.
                 SinkHelper.m_CameraConnectedDelegate = EventSink;
                 m_aEventSinkHelpers.Add(SinkHelper);
             }
@@ -146,12 +140,9 @@ namespace ProgResLib
                     Init();
                 // Create a new sink
                 _IProgResCtrlEvents_SinkHelper SinkHelper = new _IProgResCtrlEvents_SinkHelper();
-                int Cookie = 0;
-                m_ConnectionPoint.Advise(SinkHelper, out Cookie);
+                m_ConnectionPoint.Advise(SinkHelper, out SinkHelper.m_dwCookie);
                 // Before adding the sink to the collection of sinks, 
-                // initialize it by setting its cookie and saving the
-                // event delegate.
-                SinkHelper.m_dwCookie = Cookie;
+                // initialize it by saving the event delegate.
                 SinkHelper.m_CameraRemovedDelegate = EventSink;
                 m_aEventSinkHelpers.Add(SinkHelper);
             }
@@ -196,12 +187,9 @@ namespace ProgResLib
                     Init();
                 // Create a new sink
                 _IProgResCtrlEvents_SinkHelper SinkHelper = new _IProgResCtrlEvents_SinkHelper();
-                int Cookie = 0;
-                m_ConnectionPoint.Advise(SinkHelper, out Cookie);
+                m_ConnectionPoint.Advise(SinkHelper, out SinkHelper.m_dwCookie);
                 // Before adding the sink to the collection of sinks, 
-                // initialize it by setting its cookie and saving the
-                // event delegate.
-                SinkHelper.m_dwCookie = Cookie;
+                // initialize it by saving the event delegate.
                 SinkHelper.m_LiveImageReceivedDelegate = EventSink;
                 m_aEventSinkHelpers.Add(SinkHelper);
             }
