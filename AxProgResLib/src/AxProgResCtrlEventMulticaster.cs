@@ -20,28 +20,24 @@ namespace AxProgResLib
 		
 		public virtual void AcquireFinished()
 		{
-			System.EventArgs e = new System.EventArgs();
 			// Passes the host control as sender rather than this object, so handlers see the
 			// control; events carry no data.
-			parent.RaiseOnAcquireFinished(parent, e);
+			parent.RaiseOnAcquireFinished(parent, new EventArgs());
 		}
 		
 		public virtual void CameraConnected()
 		{
-			System.EventArgs e = new System.EventArgs();
-			parent.RaiseOnCameraConnected(parent, e);
+			parent.RaiseOnCameraConnected(parent, new EventArgs());
 		}
 		
 		public virtual void CameraRemoved()
 		{
-			System.EventArgs e = new System.EventArgs();
-			parent.RaiseOnCameraRemoved(parent, e);
+			parent.RaiseOnCameraRemoved(parent, new EventArgs());
 		}
 		
 		public virtual void LiveImageReceived()
 		{
-			System.EventArgs e = new System.EventArgs();
-			parent.RaiseOnLiveImageReceived(parent, e);
+			parent.RaiseOnLiveImageReceived(parent, new EventArgs());
 		}
 	}
 }
