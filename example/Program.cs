@@ -54,7 +54,7 @@ namespace Example
             };
             Guid events = typeof(_IProgResCtrlEvents).GUID;
             IConnectionPoint point;
-            ((IConnectionPointContainer)standIn).FindConnectionPoint(ref events, out point);
+            standIn.FindConnectionPoint(ref events, out point);
             int cookie;
             point.Advise(new AxProgResCtrlEventMulticaster(wrapper), out cookie);
             control.Acquire();

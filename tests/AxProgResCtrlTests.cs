@@ -21,7 +21,7 @@ namespace Tests
             var wrapper = new AxProgResCtrl();
             Guid events = typeof(_IProgResCtrlEvents).GUID;
             IConnectionPoint point;
-            ((IConnectionPointContainer)standIn).FindConnectionPoint(ref events, out point);
+            standIn.FindConnectionPoint(ref events, out point);
             int cookie;
             point.Advise(new AxProgResCtrlEventMulticaster(wrapper), out cookie);
             standIn.AttachCamera(5, 7);
