@@ -39,8 +39,13 @@ namespace Stubs
         };
         static readonly IntPtr VTable = MakeVTable();
         // Each live object: its owner and its reference count.
-        static readonly Dictionary<IntPtr, KeyValuePair<ProgResCtrlStandIn, int>> Objects =
-            new Dictionary<IntPtr, KeyValuePair<ProgResCtrlStandIn, int>>();
+        static readonly Dictionary<IntPtr, Entry> Objects = new Dictionary<IntPtr, Entry>();
+
+        sealed class Entry
+        {
+            public ProgResCtrlStandIn Owner;
+            public int Count;
+        }
 
         static IntPtr MakeVTable()
         {
@@ -57,7 +62,7 @@ namespace Stubs
             Marshal.WriteIntPtr(self, VTable);
             lock (Objects)
             {
-                Objects[self] = new KeyValuePair<ProgResCtrlStandIn, int>(owner, 1);
+                Objects[self] = new Entry { Owner = owner, Count = 1 };
                 owner.ConnectionPointsHeld++;
             }
             object wrapper = Marshal.GetObjectForIUnknown(self);
@@ -78,11 +83,7 @@ namespace Stubs
         static uint AddRef(IntPtr self)
         {
             lock (Objects)
-            {
-                var entry = Objects[self];
-                Objects[self] = new KeyValuePair<ProgResCtrlStandIn, int>(entry.Key, entry.Value + 1);
-                return (uint)entry.Value + 1;
-            }
+                return (uint)++Objects[self].Count;
         }
 
         static uint Release(IntPtr self)
@@ -90,14 +91,10 @@ namespace Stubs
             lock (Objects)
             {
                 var entry = Objects[self];
-                int count = entry.Value - 1;
-                if (count > 0)
-                {
-                    Objects[self] = new KeyValuePair<ProgResCtrlStandIn, int>(entry.Key, count);
-                    return (uint)count;
-                }
+                if (--entry.Count > 0)
+                    return (uint)entry.Count;
                 Objects.Remove(self);
-                entry.Key.ConnectionPointsHeld--;
+                entry.Owner.ConnectionPointsHeld--;
                 Marshal.FreeHGlobal(self);
                 return 0;
             }
@@ -122,7 +119,7 @@ namespace Stubs
         static ProgResCtrlStandIn Owner(IntPtr self)
         {
             lock (Objects)
-                return Objects[self].Key;
+                return Objects[self].Owner;
         }
     }
 }
